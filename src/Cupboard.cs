@@ -17,10 +17,10 @@ public class Cupboard : MonoBehaviour
     private void Start()
     {
         isEnded = true;
-        // The hinge points sit 0.55 units to each side in door-local space. They are stored as
-        // local coordinates but used by RotateAround as world points.
-        pointDoor1 = new Vector3(door1.localPosition.x + 0.55f, door1.localPosition.y, door1.localPosition.z);
-        pointDoor2 = new Vector3(door2.localPosition.x - 0.55f, door2.localPosition.y, door2.localPosition.z);
+        // The hinge points sit 0.55 units to each side of the doors, in world space as RotateAround
+        // takes them.
+        pointDoor1 = new Vector3(door1.position.x + 0.55f, door1.position.y, door1.position.z);
+        pointDoor2 = new Vector3(door2.position.x - 0.55f, door2.position.y, door2.position.z);
     }
     private void Update()
     {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,26 @@ public class CupboardTests
     }
 
     [Fact]
+    public void TheDoorsTurnOnTheirHingesAndShutWhereTheyStarted()
+    {
+        var doors = new[] { level.Find("Door1").transform, level.Find("Door2").transform };
+        var starts = doors.Select(door => door.position).ToArray();
+        float Moved(int i) => Distance(doors[i].position, starts[i]);
+        for (int click = 0; click < 2; click++)
+        {
+            level.Run("click Cupboard");
+            for (int frame = 0; frame < 25; frame++)
+            {
+                level.Run("wait 0.0167");
+                Assert.InRange(Moved(0), 0, 1.11f);
+                Assert.InRange(Moved(1), 0, 1.11f);
+            }
+        }
+        Assert.InRange(Moved(0), 0, 0.001f);
+        Assert.InRange(Moved(1), 0, 0.001f);
+    }
+
+    [Fact]
     public void StandingInTheTriggerFlagsTheCupboardForThatFrame()
     {
         var probe = level.Find("Player").AddComponent<TriggerProbe>();
@@ -45,6 +66,8 @@ public class CupboardTests
         Assert.True(probe.sawFlag);
         Assert.False(cupboard.checkingForClick);
     }
+
+    static float Distance(Vector3 a, Vector3 b) => System.MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
 
     // Sees the cupboard's flag right after the player's own trigger call in the same physics step.
     class TriggerProbe : MonoBehaviour
