@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -16,10 +15,9 @@ using UnityEngine.UI;
 /// </summary>
 public class Level
 {
-    public const float FrameTime = 1f / 60;
+    const float FrameTime = 1f / 60;
     static readonly string[] Keys = { "w", "a", "s", "d", "left shift", "left ctrl", "e", "f3" };
     readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
-    public TextWriter output = Console.Out;
 
     public Level()
     {
@@ -175,14 +173,14 @@ public class Level
                 case "release":
                 case "press":
                 case "mouse":
-                    output.WriteLine("cannot " + line + ": no such key or number");
+                    Console.WriteLine("cannot " + line + ": no such key or number");
                     break;
                 case "click":
                 case "show":
-                    output.WriteLine("no object named " + rest);
+                    Console.WriteLine("no object named " + rest);
                     break;
                 default:
-                    output.WriteLine("unknown command: " + line);
+                    Console.WriteLine("unknown command: " + line);
                     break;
             }
         }
@@ -199,13 +197,13 @@ public class Level
     void Show(GameObject target)
     {
         var t = target.transform;
-        output.WriteLine($"{target.name}: position {t.position} rotation {t.eulerAngles} active {target.activeSelf}");
+        Console.WriteLine($"{target.name}: position {t.position} rotation {t.eulerAngles} active {target.activeSelf}");
         foreach (var component in target.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             var members = component.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance)
                 .Where(m => (m is FieldInfo || m is PropertyInfo) && m.DeclaringType.IsSubclassOf(typeof(Component)) && m.DeclaringType != typeof(Behaviour) && m.DeclaringType != typeof(MonoBehaviour))
                 .Select(m => m.Name + " " + Format(m is FieldInfo f ? f.GetValue(component) : ((PropertyInfo)m).GetValue(component)));
-            output.WriteLine($"  {component.GetType().Name}: {string.Join(", ", members)}");
+            Console.WriteLine($"  {component.GetType().Name}: {string.Join(", ", members)}");
         }
     }
 

@@ -80,9 +80,10 @@ namespace UnityEngine
                 pressed = null;
             }
             SendAll("Update");
-            var due = scheduled.Where(s => s.at <= time + 1e-6 && s.frame < frame).ToList();
-            scheduled.RemoveAll(s => s.at <= time + 1e-6 && s.frame < frame);
-            foreach (var s in due)
+            Predicate<(double at, int frame, Action action)> due = s => s.at <= time + 1e-6 && s.frame < frame;
+            var ready = scheduled.FindAll(due);
+            scheduled.RemoveAll(due);
+            foreach (var s in ready)
             {
                 s.action();
             }
