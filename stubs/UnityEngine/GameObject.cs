@@ -11,7 +11,7 @@ namespace UnityEngine
         public string name;
         public string tag = "Untagged";
         public int layer;
-        internal readonly List<Component> components = new List<Component>();
+        readonly List<Component> components = new List<Component>();
 
         public GameObject(string name)
         {
