@@ -148,10 +148,7 @@ public class Level
                     Input.SetKey(key, false);
                     break;
                 case "press" when key != null:
-                    Input.SetKey(key, true);
-                    Frames(1);
-                    Input.SetKey(key, false);
-                    Frames(1);
+                    Tap(key);
                     break;
                 case "mouse" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var dx) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var dy):
                     Input.SetMouseAxes(dx, dy);
@@ -160,10 +157,7 @@ public class Level
                     break;
                 case "click" when target != null:
                     EngineLoop.pointed = target;
-                    Input.SetKey("mouse 0", true);
-                    Frames(1);
-                    Input.SetKey("mouse 0", false);
-                    Frames(1);
+                    Tap("mouse 0");
                     break;
                 case "show" when target != null:
                     Show(target);
@@ -184,6 +178,15 @@ public class Level
                     break;
             }
         }
+    }
+
+    // A key or mouse button down for one frame, up the next.
+    static void Tap(string key)
+    {
+        Input.SetKey(key, true);
+        Frames(1);
+        Input.SetKey(key, false);
+        Frames(1);
     }
 
     static void Frames(int count)
