@@ -32,7 +32,8 @@ public class Animatronic : MonoBehaviour
         destinationNumber = UnityEngine.Random.Range(0, destinations.Length);
         tr = GetComponent<Transform>();
         agent = GetComponent<NavMeshAgent>();
-        myDestination = destinations[destinationNumber];
+        myDestination = new GameObject("MonsterDestination").transform;
+        myDestination.position = destinations[destinationNumber].position;
         agent.destination = myDestination.position;
 
 
@@ -41,8 +42,7 @@ public class Animatronic : MonoBehaviour
     void Update()  {
         if (!canMonsterSeePlayer)
         {
-            // This writes into the Transform taken from destinations, so the chase moves that
-            // patrol point itself to the player's position.
+            // myDestination is the monster's own target, so the chase moves it and no patrol point.
             myDestination.position = new Vector3(player.position.x, player.position.y, player.position.z);
             agent.destination = myDestination.position;
         }

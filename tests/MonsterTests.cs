@@ -19,15 +19,19 @@ public class MonsterTests
     {
         var agent = level.Find("Monster").GetComponent<NavMeshAgent>();
         var player = level.Find("Player").transform;
+        var points = Enumerable.Range(1, 5).Select(n => level.Find("Point" + n).transform).ToArray();
+        var spots = points.Select(point => point.position).ToArray();
         level.Run("wait 0.1");
         Assert.Equal(3, agent.speed);
         Assert.Equal(180, agent.angularSpeed);
-        Assert.Contains(agent.destination, Enumerable.Range(1, 5).Select(n => level.Find("Point" + n).transform.position));
+        Assert.Contains(agent.destination, spots);
         level.Find("Wall").SetActive(false);
         level.Run("wait 0.1");
         Assert.Equal(15, agent.speed);
         Assert.Equal(300, agent.angularSpeed);
         Assert.Equal(player.position, agent.destination);
+        // The chase moves the monster's own target, and every patrol spot stays where it was.
+        Assert.Equal(spots, points.Select(point => point.position));
     }
 
     [Fact]
