@@ -23,7 +23,7 @@ public class Animatronic : MonoBehaviour
 
     private int destinationNumber;
     private int speed = 3;
-    private bool canMonsterSeePlayer = true;
+    private bool isViewBlocked = true;
     private bool isPlayerFindByMonster;
 
     void Start()  {
@@ -40,7 +40,7 @@ public class Animatronic : MonoBehaviour
     }
 
     void Update()  {
-        if (!canMonsterSeePlayer)
+        if (!isViewBlocked)
         {
             // myDestination is the monster's own target, so the chase moves it and no patrol point.
             myDestination.position = new Vector3(player.position.x, player.position.y, player.position.z);
@@ -49,7 +49,7 @@ public class Animatronic : MonoBehaviour
         // Once set, the found flag stays true until the monster reaches its target, so losing
         // sight does not end the chase early.
         if (isPlayerFindByMonster == false)
-            isPlayerFindByMonster = !canMonsterSeePlayer;
+            isPlayerFindByMonster = !isViewBlocked;
         // Arrival is a 4-unit square on x and z around the target; height is ignored, so a target
         // on another floor counts as reached above or below it.
         if (tr.position.x > myDestination.position.x - 2 && tr.position.x < myDestination.position.x + 2 && tr.position.z > myDestination.position.z - 2 && tr.position.z < myDestination.position.z + 2)
@@ -84,9 +84,8 @@ public class Animatronic : MonoBehaviour
 
     private void FixedUpdate() {
         // The third argument is the layer mask 9 (binary 1001, layers 0 and 3), not layer number
-        // 9. The result is true when something blocks a ray, so canMonsterSeePlayer is true when
-        // the view is blocked.
-        canMonsterSeePlayer = Physics.Linecast(new Vector3(tr.position.x, tr.position.y + 2, tr.position.z), new Vector3(rightEye.position.x, rightEye.position.y + 2, rightEye.position.z), 9) ||
+        // 9. The result is true when something blocks a ray.
+        isViewBlocked = Physics.Linecast(new Vector3(tr.position.x, tr.position.y + 2, tr.position.z), new Vector3(rightEye.position.x, rightEye.position.y + 2, rightEye.position.z), 9) ||
             Physics.Linecast(new Vector3(tr.position.x, tr.position.y + 2, tr.position.z), new Vector3(leftEye.position.x, leftEye.position.y + 2, leftEye.position.z), 9);
         // The zones overlap, so one position can flag several cameras at once; Cameras clears each
         // flag after use.
