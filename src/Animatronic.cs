@@ -43,7 +43,7 @@ public class Animatronic : MonoBehaviour
         if (!isViewBlocked)
         {
             // myDestination is the monster's own target, so the chase moves it and no patrol point.
-            myDestination.position = new Vector3(player.position.x, player.position.y, player.position.z);
+            myDestination.position = player.position;
             agent.destination = myDestination.position;
         }
         // Once set, the found flag stays true until the monster reaches its target, so losing
@@ -57,7 +57,7 @@ public class Animatronic : MonoBehaviour
             if (isPlayerFindByMonster == true)
             {
                 destinationNumber = UnityEngine.Random.Range(0, destinations.Length);
-                myDestination.position = new Vector3(destinations[destinationNumber].position.x, destinations[destinationNumber].position.y, destinations[destinationNumber].position.z);
+                myDestination.position = destinations[destinationNumber].position;
                 isPlayerFindByMonster = false;
                 agent.destination = myDestination.position;
             }
@@ -66,7 +66,7 @@ public class Animatronic : MonoBehaviour
             // Random.Range never returns destinations.Length here, so this reset never fires.
             if(destinationNumber == destinations.Length)
                 destinationNumber = 0;
-            myDestination.position = new Vector3(destinations[destinationNumber].position.x, destinations[destinationNumber].position.y, destinations[destinationNumber].position.z);
+            myDestination.position = destinations[destinationNumber].position;
             agent.destination = myDestination.position;
             }            
         }

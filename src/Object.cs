@@ -54,7 +54,7 @@ public class Object : MonoBehaviour
         {
             percentsFlying = 0;
             // Snaps to itemPlace so the jump past 100 percent does not overshoot.
-            tr.position = new Vector3(itemPlace.position.x, itemPlace.position.y, itemPlace.position.z);
+            tr.position = itemPlace.position;
             playerCamera.item = tr;
             inHand = true;
             isFlying = false;
