@@ -94,7 +94,7 @@ public class Cupboard : MonoBehaviour
     {
         float angle = 80;
         float playerPositionX = player.position.x;
-        float playerRotX = player.GetComponent<Player>().rotX; ;
+        float playerRotX = player.GetComponent<Player>().rotX;
         globalVariables.canPlayerMove = false;
         globalVariables.canPlayerRotate = false;
         isEnded = false;

@@ -100,7 +100,6 @@ public class Object : MonoBehaviour
             isPreparingToThrow = false;
             inHand = false;
             isFlying = false;
-            isPreparingToThrow = false;
             playerCamera.itemPlace.localPosition = new Vector3(lastItemPlaceX, playerCamera.itemPlace.localPosition.y, playerCamera.itemPlace.localPosition.z);
         }
         else if (isPreparingToThrow == true)
